@@ -1,5 +1,4 @@
 using CalsaVia.Utils;
-using ObnoVex_Utils.BusinessEntities;
 using System.Collections.Generic;
 
 namespace CalsaVia.BusinessEntities
