@@ -85,7 +85,8 @@ namespace CalsaVia.Controls
                 foreach (TimeSpan time in this.Record.Snapshots.Ticks)
                 {
                     // Ticks are shifted earlier by the configured offset, e.g. a tick at 00:01:20
-                    // with an offset of 5000 gives 75000 ms; a tick earlier than the offset stays at the start.
+                    // with an offset of 5000 gives 75000 ms; a tick earlier than the offset stays at
+                    // the start.
                     var milliseconds = Math.Max(0, (int)time.TotalMilliseconds - Utils.Config.TimeToSubstract);
                     // A marker at or past the end of the video is skipped, since it could not be
                     // placed on the slider.
