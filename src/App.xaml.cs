@@ -36,7 +36,7 @@ namespace CalsaVia
 
         void InitColors()
         {
-            Application.Current.Resources["FillSliderElapsedColorBrush"] = (System.Windows.Media.SolidColorBrush)new System.Windows.Media.BrushConverter().ConvertFrom(Utils.Config.FillSliderElapsedColor);
+            Application.Current.Resources["FillSliderElapsedColorBrush"] = new System.Windows.Media.BrushConverter().ConvertFrom(Utils.Config.FillSliderElapsedColor);
         }
     }
 }
