@@ -102,7 +102,7 @@ namespace CalsaVia.Controls
                         subGrid.Children.Add(new Image
                         {
                             Name = "tickID",
-                            Source = new BitmapImage(new Uri($@"pack://application:,,,/CalsaVia;component/Resources/Images/marker.png")),
+                            Source = new BitmapImage(new Uri(@"pack://application:,,,/CalsaVia;component/Resources/Images/marker.png")),
                             VerticalAlignment = VerticalAlignment.Center,
                             HorizontalAlignment = HorizontalAlignment.Center,
                             Stretch = System.Windows.Media.Stretch.Uniform,
@@ -112,7 +112,7 @@ namespace CalsaVia.Controls
 
                         subGrid.SetValue(Canvas.LeftProperty, X);
 
-                        subGrid.MouseUp += (sendertest, etest) =>
+                        subGrid.MouseUp += (markerSender, markerArgs) =>
                         {
                             // The lambda captures this tick's own shifted time, so each marker
                             // seeks to its own moment.
@@ -131,7 +131,7 @@ namespace CalsaVia.Controls
         {
             if (this.MediaElement != null)
             {
-                this.CurrentPosition = this.MediaElement.Position.ToString($@"hh\:mm\:ss");
+                this.CurrentPosition = this.MediaElement.Position.ToString(@"hh\:mm\:ss");
                 // The state is read through reflection on private fields, because MediaElement
                 // exposes no public playing state.
                 this.MediaState = GetMediaState(this.MediaElement);
@@ -183,15 +183,14 @@ namespace CalsaVia.Controls
             }
         }
 
-        private MediaState GetMediaState(MediaElement myMedia)
+        private MediaState GetMediaState(MediaElement mediaElement)
         {
             // This depends on private member names, and GetField returns null if they are absent,
             // which makes the next line throw.
-            FieldInfo hlp = typeof(MediaElement).GetField("_helper", BindingFlags.NonPublic | BindingFlags.Instance);
-            object helperObject = hlp.GetValue(myMedia);
+            FieldInfo helperField = typeof(MediaElement).GetField("_helper", BindingFlags.NonPublic | BindingFlags.Instance);
+            object helperObject = helperField.GetValue(mediaElement);
             FieldInfo stateField = helperObject.GetType().GetField("_currentState", BindingFlags.NonPublic | BindingFlags.Instance);
-            MediaState state = (MediaState)stateField.GetValue(helperObject);
-            return state;
+            return (MediaState)stateField.GetValue(helperObject);
         }
 
         private void PlayButton_Click(object sender, RoutedEventArgs e)
