@@ -1,7 +1,5 @@
 using CalsaVia.BusinessEntities;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Threading;
 
 namespace CalsaVia
 {

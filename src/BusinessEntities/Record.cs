@@ -1,4 +1,3 @@
-using CalsaVia.Utils;
 using System.Collections.Generic;
 
 namespace CalsaVia.BusinessEntities

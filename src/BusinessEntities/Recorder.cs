@@ -1,6 +1,5 @@
 using CalsaVia.Utils;
 using System.Collections.Generic;
-using System.Windows;
 
 namespace CalsaVia.BusinessEntities
 {

@@ -1,7 +1,6 @@
 using CalsaVia.Utils;
 using System;
 using System.Collections.Generic;
-using System.Windows;
 
 namespace CalsaVia.BusinessEntities
 {

@@ -1,5 +1,3 @@
-using ObnoVex_Utils;
-
 namespace CalsaVia.Utils
 {
     /// <summary>
